@@ -1,0 +1,28 @@
+/*
+ * Plays a sound clip through the AudioSource attached to the same object.
+ */
+using UnityEngine;
+
+public class GameSound : MonoBehaviour
+{
+    public AudioClip[] clip;
+    public int DRAW;
+    
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    public void play(int soundID)
+    {
+        // DRAW must index into clip.
+        GetComponent<AudioSource>().clip = clip[DRAW];
+        GetComponent<AudioSource>().Play();
+    }
+}

@@ -1,0 +1,17 @@
+/*
+ * Declares SDK-wide setup: initialization with an app ID, audio volume and muting, and iOS
+ * background pausing.
+ */
+namespace GoogleMobileAds.Common
+{
+    public interface IMobileAdsClient
+    {
+        void Initialize(string appId);
+
+        void SetApplicationVolume(float volume);
+
+        void SetApplicationMuted(bool muted);
+
+        void SetiOSAppPauseOnBackground(bool pause);
+    }
+}
