@@ -269,6 +269,18 @@ public class Host
             }
         }
         screen.AppendLine();
+        string images = "";
+        foreach (Image i in canvas.GetComponentsInChildren<Image>())
+        {
+            if (i.sprite != null && i.GetComponent<card>() == null)
+            {
+                images += " " + i.gameObject.name + "=" + i.sprite.name;
+            }
+        }
+        if (images.Length > 0)
+        {
+            screen.AppendLine("images:" + images);
+        }
         List<GameObject> hand = manager.hand == null ? new List<GameObject>() : manager.hand[0];
         Dictionary<string, string> table = new Dictionary<string, string>();
         foreach (card c in canvas.GetComponentsInChildren<card>())
