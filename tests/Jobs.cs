@@ -198,6 +198,10 @@ public class Jobs : Play
     {
         StartGame();
         MyTurn();
+        GameObject top = game.discard.Last();
+        Say("drag 1 640 500");
+        Assert.Equal(top, game.discard.Last());
+        Assert.Equal(10, game.hand[0].Count);
         Say("click Deck");
         Say("click No");
         Say("click No");

@@ -44,11 +44,6 @@ namespace UnityEngine
         {
             return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         }
-
-        public static Vector3 operator -(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        }
     }
 
     public struct Color
