@@ -164,6 +164,11 @@ public class Host
     {
         string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         string rest = words.Length > 1 ? line.Trim().Substring(words[0].Length + 1) : "";
+        List<GameObject> hand = manager.hand == null ? new List<GameObject>() : manager.hand[0];
+        int n = 0;
+        float x = 0, y = 0, seconds = 0;
+        bool inHand = words.Length > 1 && int.TryParse(words[1], out n) && n >= 1 && n <= hand.Count;
+        bool point = words.Length == 4 && float.TryParse(words[2], out x) && float.TryParse(words[3], out y);
         string said = "";
         try
         {
@@ -188,42 +193,33 @@ public class Host
                     }
                     fields[0].text = rest;
                     break;
-                case "tap":
-                    Hand(words[1]).GetComponent<Button>().OnPointerClick(new PointerEventData());
+                case "tap" when inHand:
+                    hand[n - 1].GetComponent<Button>().OnPointerClick(new PointerEventData());
                     break;
-                case "drag":
-                    card dragged = Hand(words[1]);
+                case "drag" when inHand && point:
+                    card dragged = hand[n - 1].GetComponent<card>();
                     dragged.OnBeginDrag(new PointerEventData { position = ScreenPoint(dragged.transform) });
                     Engine.Frame(STEP);
-                    PointerEventData to = new PointerEventData { position = new Vector2(float.Parse(words[2]), float.Parse(words[3])) };
+                    PointerEventData to = new PointerEventData { position = new Vector2(x, y) };
                     dragged.OnDrag(to);
                     Engine.Frame(STEP);
                     dragged.OnEndDrag(to);
                     break;
-                case "wait":
-                    Frames(float.Parse(words[1]));
+                case "wait" when float.TryParse(rest, out seconds):
+                    Frames(seconds);
                     break;
                 default:
-                    return "commands: show, click NAME, type TEXT, tap N, drag N X Y, wait S, quit\n";
+                    return "commands: show, click NAME, type TEXT, tap N, drag N X Y, wait S, quit (N a card of the hand)\n";
             }
         }
-        catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+        catch (Exception e)
         {
-            return "no such card or number: " + line + "\n";
+            // As the engine's event system does: the script's exception is logged and play goes on.
+            Engine.exceptions++;
+            Console.Error.WriteLine(e);
         }
         Engine.Frame(STEP);
         return said;
-    }
-
-    card Hand(string number)
-    {
-        List<GameObject> hand = manager.hand == null ? new List<GameObject>() : manager.hand[0];
-        int n = int.Parse(number);
-        if (n < 1 || n > hand.Count)
-        {
-            throw new ArgumentException(number);
-        }
-        return hand[n - 1].GetComponent<card>();
     }
 
     // Pixels of the 1280 by 720 screen, 0 0 at bottom left; the canvas's centre is the screen's.
