@@ -164,7 +164,7 @@ public class Host
     {
         string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         string rest = words.Length > 1 ? line.Trim().Substring(words[0].Length + 1) : "";
-        List<GameObject> hand = manager.hand == null ? new List<GameObject>() : manager.hand[0];
+        List<GameObject> hand = Hand();
         int n = 0;
         float x = 0, y = 0, seconds = 0;
         bool inHand = words.Length > 1 && int.TryParse(words[1], out n) && n >= 1 && n <= hand.Count;
@@ -222,6 +222,12 @@ public class Host
         return said;
     }
 
+    // The player's hand, empty until the game has started.
+    List<GameObject> Hand()
+    {
+        return manager.hand == null ? new List<GameObject>() : manager.hand[0];
+    }
+
     // Pixels of the 1280 by 720 screen, 0 0 at bottom left; the canvas's centre is the screen's.
     static Vector2 ScreenPoint(Transform t)
     {
@@ -277,7 +283,7 @@ public class Host
         {
             screen.AppendLine("images:" + images);
         }
-        List<GameObject> hand = manager.hand == null ? new List<GameObject>() : manager.hand[0];
+        List<GameObject> hand = Hand();
         Dictionary<string, string> table = new Dictionary<string, string>();
         foreach (card c in canvas.GetComponentsInChildren<card>())
         {
@@ -292,7 +298,7 @@ public class Host
         {
             screen.AppendLine("table: " + string.Join(" ", table.Values));
         }
-        if (hand.Count > 0 && canvas.GetComponentsInChildren<GameManager>().Length > 0)
+        if (hand.Count > 0 && manager.gameObject.activeInHierarchy)
         {
             screen.Append("hand:");
             for (int i = 0; i < hand.Count; i++)

@@ -233,10 +233,10 @@ public class Jobs : Play
         Say("drag 1 640 500");
         Give(1, "5H", "5S", "5D", "5C", "9H", "9S", "9D", "KC", "QD", "JD");
         GameObject mine = game.discard.Last();
-        int melded = game.meldZone.Cast<object>().Sum(z => ((List<GameObject>)z).Count);
+        int melded = game.meldZone.Cast<List<GameObject>>().Sum(z => z.Count);
         WaitUntil(() => game.currentPlayer == 2);
         Assert.True(game.alreadyMeld[1]);
-        Assert.Equal(melded + 7, game.meldZone.Cast<object>().Sum(z => ((List<GameObject>)z).Count));
+        Assert.Equal(melded + 7, game.meldZone.Cast<List<GameObject>>().Sum(z => z.Count));
         MyTurn();
         Assert.NotEqual(mine, game.discard.Last());
     }
