@@ -134,9 +134,7 @@ namespace UnityEngine
         // OnEnable for each behaviour below go that has become live, OnDisable for each that stopped.
         internal static void Refresh(GameObject go)
         {
-            List<MonoBehaviour> below = new List<MonoBehaviour>();
-            Collect(go.transform, below);
-            foreach (MonoBehaviour b in below)
+            foreach (MonoBehaviour b in go.GetComponentsInChildren<MonoBehaviour>(true))
             {
                 bool now = b.gameObject.activeInHierarchy && behaviours.Contains(b);
                 if (now != b.live)
@@ -144,21 +142,6 @@ namespace UnityEngine
                     b.live = now;
                     Send(b, now ? "OnEnable" : "OnDisable");
                 }
-            }
-        }
-
-        static void Collect(Transform t, List<MonoBehaviour> into)
-        {
-            foreach (Component c in t.gameObject.components)
-            {
-                if (c is MonoBehaviour b)
-                {
-                    into.Add(b);
-                }
-            }
-            foreach (Transform child in t.children.ToArray())
-            {
-                Collect(child, into);
             }
         }
 
@@ -230,9 +213,7 @@ namespace UnityEngine
             go.active = false;
             Refresh(go);
             go.transform.Reparent(null);
-            List<MonoBehaviour> below = new List<MonoBehaviour>();
-            Collect(go.transform, below);
-            foreach (MonoBehaviour b in below)
+            foreach (MonoBehaviour b in go.GetComponentsInChildren<MonoBehaviour>(true))
             {
                 behaviours.Remove(b);
                 Cancel(b);

@@ -103,22 +103,23 @@ namespace UnityEngine
             return c;
         }
 
-        // The components of this object and the live objects below it, in the order they are drawn.
-        public T[] GetComponentsInChildren<T>()
+        // The components of this object and the objects below it, in the order they are drawn:
+        // the live ones only, unless includeInactive.
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             List<T> found = new List<T>();
-            Collect(this, found);
+            Collect(this, found, includeInactive);
             return found.ToArray();
         }
 
-        static void Collect<T>(GameObject go, List<T> found)
+        static void Collect<T>(GameObject go, List<T> found, bool includeInactive)
         {
-            if (go.active)
+            if (go.active || includeInactive)
             {
                 found.AddRange(go.components.FindAll(c => c is T).ConvertAll(c => (T)(object)c));
                 foreach (Transform child in go.transform.children)
                 {
-                    Collect(child.gameObject, found);
+                    Collect(child.gameObject, found, includeInactive);
                 }
             }
         }
