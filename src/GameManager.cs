@@ -152,9 +152,9 @@ public class GameManager : MonoBehaviour
         {
             requiredMeld[t] = new RequiredMeld();
             requiredMeld[t].hand[0].type = meldPattern[t, 0]-1;
-            requiredMeld[0].hand[0].length = meldPattern[t, 1];
+            requiredMeld[t].hand[0].length = meldPattern[t, 1];
             requiredMeld[t].hand[1].type = meldPattern[t, 2]-1;
-            requiredMeld[0].hand[1].length = meldPattern[t, 3];
+            requiredMeld[t].hand[1].length = meldPattern[t, 3];
         }
 
     }
@@ -1396,7 +1396,7 @@ public class GameManager : MonoBehaviour
                         {
                             temp = findInHandA(currentPlayer, number[zone]);
 
-                        } else
+                        } else if (number[zone] + i - 1 <= 14)
                         {
                             temp = findInHandAWithType(currentPlayer, number[zone] + i -1, targetType[currentPlayer, zone]);
                         }

@@ -21,8 +21,8 @@ public class GameSound : MonoBehaviour
 
     public void play(int soundID)
     {
-        // DRAW must index into clip.
-        GetComponent<AudioSource>().clip = clip[DRAW];
+        // soundID must index into clip.
+        GetComponent<AudioSource>().clip = clip[soundID];
         GetComponent<AudioSource>().Play();
     }
 }

@@ -59,7 +59,7 @@ public class StatsManager : MonoBehaviour
 
         if (val >= 1) { curACV[0].GetComponent<Image>().sprite = acv1[0]; }
         if (val >= 5) { curACV[0].GetComponent<Image>().sprite = acv1[1]; }
-        if (val >= 5) { curACV[0].GetComponent<Image>().sprite = acv1[2]; }
+        if (val >= 10) { curACV[0].GetComponent<Image>().sprite = acv1[2]; }
 
 
         //SHANGAI IN A SINGLE PLAYER GAME

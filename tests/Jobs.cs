@@ -62,6 +62,7 @@ public class Jobs : Play
     {
         PlayerPrefs.SetInt("9", 4);
         PlayerPrefs.SetInt("2", 12);
+        PlayerPrefs.SetInt("1", 5);
         Say("click Stats");
         string shown = Say("show");
         Assert.Contains("You came ABROAD ON " + PlayerPrefs.GetString("date"), shown);
@@ -70,6 +71,7 @@ public class Jobs : Play
         Assert.Contains("Win a hand /  x 0", shown);
         StatsManager stats = host.menu.layer[2].GetComponent<StatsManager>();
         Assert.Equal("silver", stats.curACV[1].sprite.name);
+        Assert.Equal("silver", stats.curACV[0].sprite.name);
         Assert.Null(stats.curACV[2].sprite);
     }
 
@@ -239,6 +241,18 @@ public class Jobs : Play
         Assert.Equal(melded + 7, game.meldZone.Cast<List<GameObject>>().Sum(z => z.Count));
         MyTurn();
         Assert.NotEqual(mine, game.discard.Last());
+    }
+
+    [Fact]
+    public void Computer_player_tries_no_run_past_the_ace_and_goes_on_to_discard()
+    {
+        StartGame();
+        game.currentMeldTask = 2;
+        WaitUntil(() => game.currentPlayer == 1 && game.STATE == 2);
+        // A set and a run of clubs: with the aces in the set, only A, wild, wild is left for the run.
+        game.targetType[1, 1] = 4;
+        Give(1, "3H", "5S", "10H", "10D", "KH", "KS", "AD", "AH", "AS", "AC", "2D", "JK");
+        WaitUntil(() => game.currentPlayer == 2, 30);
     }
 
     [Fact]
