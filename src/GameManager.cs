@@ -68,7 +68,7 @@ public class GameManager : MonoBehaviour
         GameObject temp = Instantiate(cardPrefab);
         temp.gameObject.transform.SetParent(Game.gameObject.transform);
         temp.gameObject.transform.localScale = Vector2.one / 2;
-        temp.gameObject.transform.localPosition = new Vector2(-2000, 0);
+        temp.gameObject.transform.localPosition = new Vector2(EXILE, 0);
         temp.GetComponent<card>().type = type;
         temp.GetComponent<card>().number = number;
         if (type == -1)
@@ -286,7 +286,7 @@ public class GameManager : MonoBehaviour
                 for (int j = 0; j < deck.Count; j++)
                 {
                     deck[j].gameObject.transform.localScale = Vector2.one / 2;
-                    deck[j].gameObject.transform.localPosition = new Vector2(-2000, 0);
+                    deck[j].gameObject.transform.localPosition = new Vector2(EXILE, 0);
                     deck[j].transform.SetAsLastSibling();
                 }
             }
@@ -449,7 +449,7 @@ public class GameManager : MonoBehaviour
         for (int j = 0; j < deck.Count; j++)
         {
             deck[j].GetComponent<card>().resetCardProperties();
-            deck[j].transform.localPosition = new Vector2(-2000, 0);
+            deck[j].transform.localPosition = new Vector2(EXILE, 0);
             deck[j].transform.localScale = Vector2.one / 2;
             deck[j].GetComponent<card>().meld = false;
             deck[j].GetComponent<card>().potentialMeld = false;
@@ -872,7 +872,7 @@ public class GameManager : MonoBehaviour
 
     int targetStateTime(int targetSTATE)
     {
-        if (targetSTATE == 2)
+        if (targetSTATE == WAITFORMELDORDISCARD)
         {
             return 30;
         }
@@ -880,8 +880,8 @@ public class GameManager : MonoBehaviour
     }
     public void changeStateTO(int targetSTATE)
     {
-        if (STATE != 3 || targetSTATE != 2)
-            if (STATE != 2 ||  targetSTATE != 3)
+        if (STATE != MELDING || targetSTATE != WAITFORMELDORDISCARD)
+            if (STATE != WAITFORMELDORDISCARD ||  targetSTATE != MELDING)
                 if (STATE != GETNAMES)
                     resetTimer(targetStateTime(targetSTATE));
 
