@@ -1453,12 +1453,6 @@ public class GameManager : MonoBehaviour
         
                 if (!preventMeld)
                 {
-                    string printMSG = "hand count is " + hand[currentPlayer].Count;
-                    for (int i = 0; i < hand[currentPlayer].Count; i++)
-                    {
-                        printMSG += (hand[currentPlayer][i].GetComponent<card>().potentialMeld + " ");
-                    }
-
                     startMeldmode();
                     return;
                 }
