@@ -1639,19 +1639,19 @@ public class GameManager : MonoBehaviour
             if (acv && i == 0 && cardValue == 0)
             {
                 updateACV("3");
-                int rMp = 0;
+                int shanghaiedOpponents = 0;
                 for (int j = 1; j <= 3; j++)
                 {
                     if (!alreadyMeld[j])
                     {
-                        rMp++;
+                        shanghaiedOpponents++;
                     }
                 }
-                if (rMp >= 1 && rMp <= 2)
+                if (shanghaiedOpponents >= 1 && shanghaiedOpponents <= 2)
                 {
                     updateACV("2");
                 }
-                if (rMp == 3)
+                if (shanghaiedOpponents == 3)
                 {
                     updateACV("4");
                 }
