@@ -229,7 +229,7 @@ public class Host
     }
 
     // Pixels of the 1280 by 720 screen, 0 0 at bottom left; the canvas's centre is the screen's.
-    static Vector2 ScreenPoint(Transform t)
+    public static Vector2 ScreenPoint(Transform t)
     {
         return new Vector2(t.position.x + 640, t.position.y + 360);
     }
@@ -290,7 +290,6 @@ public class Host
             Vector2 p = ScreenPoint(c.transform);
             if (OnScreen(p) && !hand.Contains(c.gameObject))
             {
-                table.Remove(At(p));
                 table[At(p)] = c.GetComponent<Image>().sprite.name + "@" + At(p);
             }
         }

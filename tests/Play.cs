@@ -64,7 +64,8 @@ public class Play : IDisposable
     // Screen point of a card as "X Y", for drag.
     protected static string Point(GameObject card)
     {
-        return (card.transform.position.x + 640) + " " + (card.transform.position.y + 360);
+        Vector2 p = Host.ScreenPoint(card.transform);
+        return p.x + " " + p.y;
     }
 
     // Gives a player the named cards from the deck, or from elsewhere on the table in exchange for a
